@@ -838,10 +838,10 @@ This product is licensed to:";
 					keyfileStatus="2";
 
 				//	Find the stripped filename in the path
-				int i=0,j=0;
-				while(txtSource.Text.IndexOf('\\',j) != -1)
+				int i=-1,j=0;
+				while(txtSource.Text.IndexOf(Path.DirectorySeparatorChar,j) != -1)
 				{
-					i=txtSource.Text.IndexOf('\\',j);
+					i=txtSource.Text.IndexOf(Path.DirectorySeparatorChar,j);
 					j=i+1;
 				}
 
@@ -1007,10 +1007,10 @@ This product is licensed to:";
 
 
 				//	Find the stripped filename in the path
-				int i=0,j=0;
-				while(txtSource.Text.IndexOf('\\',j) != -1)
+				int i=-1,j=0;
+				while(txtSource.Text.IndexOf(Path.DirectorySeparatorChar,j) != -1)
 				{
-					i=txtSource.Text.IndexOf('\\',j);
+					i=txtSource.Text.IndexOf(Path.DirectorySeparatorChar,j);
 					j=i+1;
 				}
 
@@ -1191,10 +1191,10 @@ This product is licensed to:";
 			try
 			{
 				//	Find the stripped filename in the path
-				int i=0,j=0;
-				while(txtSource.Text.IndexOf('\\',j) != -1)
+				int i=-1,j=0;
+				while(txtSource.Text.IndexOf(Path.DirectorySeparatorChar,j) != -1)
 				{
-					i=txtSource.Text.IndexOf('\\',j);
+					i=txtSource.Text.IndexOf(Path.DirectorySeparatorChar,j);
 					j=i+1;
 				}
 				
