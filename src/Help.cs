@@ -45,7 +45,7 @@ namespace quikCryption
 			this.txtHelp.ReadOnly = true;
 			this.txtHelp.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			this.txtHelp.Size = new System.Drawing.Size(480, 320);
-			this.txtHelp.TabIndex = 0;
+			this.txtHelp.TabIndex = 1;
 			this.txtHelp.Text = "";
 			// 
 			// btnClose
@@ -54,7 +54,7 @@ namespace quikCryption
 			this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btnClose.Location = new System.Drawing.Point(413, 336);
 			this.btnClose.Name = "btnClose";
-			this.btnClose.TabIndex = 1;
+			this.btnClose.TabIndex = 0;
 			this.btnClose.Text = "Close";
 			// 
 			// Help
@@ -82,7 +82,6 @@ namespace quikCryption
 		private void Help_Load(object sender, System.EventArgs e)
 		{
 			txtHelp.Text = Owner.Controls.Find("txtHelp",true)[0].Text;
-			txtHelp.Select(0,0);
 		}
 	}
 }
