@@ -782,27 +782,35 @@ This product is licensed to:";
 				//	Check if the Options Save button is pressed
 			else if(tabControl.SelectedIndex == 1)
 			{
-				RegistryKey quikCryptionKey=Registry.LocalMachine.CreateSubKey("SOFTWARE\\cryptvendor.example\\quikCryption");
+				try
+				{
+					RegistryKey quikCryptionKey=Registry.LocalMachine.CreateSubKey("SOFTWARE\\cryptvendor.example\\quikCryption");
 
-				if(((string)cmbKeyfile.SelectedItem) == "Generate keyfile only")
-					quikCryptionKey.SetValue("UseOfKeyfile","2");
-				else if(((string)cmbKeyfile.SelectedItem) == "Both password and keyfile")
-					quikCryptionKey.SetValue("UseOfKeyfile","1");
-				else
-					quikCryptionKey.SetValue("UseOfKeyfile","0");
+					if(((string)cmbKeyfile.SelectedItem) == "Generate keyfile only")
+						quikCryptionKey.SetValue("UseOfKeyfile","2");
+					else if(((string)cmbKeyfile.SelectedItem) == "Both password and keyfile")
+						quikCryptionKey.SetValue("UseOfKeyfile","1");
+					else
+						quikCryptionKey.SetValue("UseOfKeyfile","0");
 
-				if(chkDelete.Checked)
-					quikCryptionKey.SetValue("DeleteSource","1");
-				else
-					quikCryptionKey.SetValue("DeleteSource","0");
+					if(chkDelete.Checked)
+						quikCryptionKey.SetValue("DeleteSource","1");
+					else
+						quikCryptionKey.SetValue("DeleteSource","0");
 
 
-				if(chkDefaultMode.Checked)
-					quikCryptionKey.SetValue("DefaultMode","1");
-				else
-					quikCryptionKey.SetValue("DefaultMode","0");
+					if(chkDefaultMode.Checked)
+						quikCryptionKey.SetValue("DefaultMode","1");
+					else
+						quikCryptionKey.SetValue("DefaultMode","0");
 
-				ResetControls(tabControl.SelectedIndex);
+					quikCryptionKey.Close();
+					ResetControls(tabControl.SelectedIndex);
+				}
+				catch
+				{
+					MessageBox.Show("Application options could not be saved!","quikCryption Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
+				}
 			}
 				//	No specific button was pressed, user must be launching .Help
 			else
@@ -1268,6 +1276,7 @@ This product is licensed to:";
 				}
 				else
 					cmbKeyfile.SelectedItem="Generate keyfile only";
+				quikCryptionKey.Close();
 			}
 
 			else

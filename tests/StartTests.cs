@@ -37,6 +37,26 @@ namespace quikCryption.Tests
 				Assert.Equal("Decrypt", ui.Get<Button>("btnOK").Text);
 				Assert.Equal("Prompt for password only", ui.Get<ComboBox>("cmbKeyfile").SelectedItem);
 			}, keepOptions: true);
+			//	A file where the key's folder belongs makes the registry refuse the key, as it does a user without rights
+			string vendor = Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine", "software", "cryptvendor.example");
+			Ui refused = Ui.Run(ui =>
+			{
+				Directory.Delete(vendor, true);
+				File.WriteAllText(vendor, "");
+				ui.Tab(1);
+				ui.Get<CheckBox>("chkDelete").Checked = true;
+				ui.Reply(DialogResult.OK);
+				try
+				{
+					ui.Click("btnOK");
+				}
+				finally
+				{
+					File.Delete(vendor);
+				}
+				Assert.True(ui.Get<CheckBox>("chkDelete").Checked);
+			});
+			Assert.Equal(new[] { "Application options could not be saved!" }, refused.Said);
 		}
 
 		[Fact]
