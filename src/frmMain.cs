@@ -1161,6 +1161,7 @@ This product is licensed to:";
 				{
 					//Clean up
 					sourceFile.Close();
+					encryptedFile.Close();
 					if(File.Exists(decryptionFile))
 						File.Delete(decryptionFile);
 

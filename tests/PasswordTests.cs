@@ -69,7 +69,7 @@ namespace quikCryption.Tests
 		}
 
 		[Fact]
-		public void WrongPasswordFailsAndLeavesNoTemporaryFile()
+		public void WrongPasswordFailsAndLeavesNoTemporaryFileThenTheRightOneDecrypts()
 		{
 			Ui ran = Ui.Run(ui =>
 			{
@@ -82,9 +82,14 @@ namespace quikCryption.Tests
 				ui.Reply(DialogResult.OK);
 				ui.Crypt("Decrypt", "notes.txt.qcm0");
 				Assert.False(File.Exists("notes.txt.qtmp"));
+				File.Delete("notes.txt");
+				ui.Password("secret");
+				ui.Reply(DialogResult.OK);
+				ui.Crypt("Decrypt", "notes.txt.qcm0");
 				Assert.Equal(Text, File.ReadAllText("notes.txt"));
 			});
 			Assert.Equal("File decryption processing failed!", ran.Said[3]);
+			Assert.Equal("File decryption complete.", ran.Said[5]);
 		}
 	}
 }
