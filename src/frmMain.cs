@@ -836,6 +836,7 @@ This product is licensed to:";
 		/// <returns>True if completed successfully, False otherwise</returns>
 		private bool EncryptFile()
 		{
+			FileStream sourceFile=null, encryptedFile=null;
 			try
 			{
 				//	Find out how the file is to be processed
@@ -937,8 +938,8 @@ This product is licensed to:";
 					IV = rijndael.IV;
 				}
 
-				FileStream sourceFile = new FileStream(txtSource.Text, FileMode.Open);
-				FileStream encryptedFile = new FileStream(encryptionFile ,FileMode.Create);
+				sourceFile = new FileStream(txtSource.Text, FileMode.Open);
+				encryptedFile = new FileStream(encryptionFile ,FileMode.Create);
 				CryptoStream encryptStream = new CryptoStream(encryptedFile, rijndael.CreateEncryptor(Key,IV), CryptoStreamMode.Write); 
 				int temp;
 				while((temp=sourceFile.ReadByte())!=-1)
@@ -981,6 +982,10 @@ This product is licensed to:";
 			}
 			catch
 			{
+				if(sourceFile != null)
+					sourceFile.Close();
+				if(encryptedFile != null)
+					encryptedFile.Close();
 				MessageBox.Show("File encryption processing failed!","quikCryption Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 				return(false);
 			}
