@@ -533,7 +533,7 @@ This product is licensed to:";
 			{
 				//	Check to see if this is an encrypted file by
 				//	checking for the file extension .qcm
-				string extension=arg.Substring(arg.Length - 5);
+				string extension=Path.GetExtension(arg);
 				if(extension == ".qcm0" || extension == ".qcm1" || extension == ".qcm2")
 				{
 					radioBtnDecrypt.Checked = true;
@@ -544,7 +544,6 @@ This product is licensed to:";
 				{
 					//	If it's not,
 					//	now check to see if this is a .qkf file
-					extension=arg.Substring(arg.Length - 4);
 					if(extension == ".qkf")
 					{
 						radioBtnDecrypt.Checked = true;

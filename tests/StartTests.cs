@@ -72,6 +72,9 @@ namespace quikCryption.Tests
 				Assert.True(ui.Get<RadioButton>("radioBtnDecrypt").Checked);
 				Assert.Equal("/tmp/notes.txt.qcm2", ui.Get<TextBox>("txtSource").Text);
 			}, "/tmp/notes.txt.qcm2");
+			string shown = null;
+			Ui.Run(ui => shown = ui.Get<TextBox>("txtSource").Text, "abc");
+			Assert.Equal("abc", shown);
 		}
 
 		[Fact]
