@@ -82,6 +82,7 @@ namespace quikCryption.Tests
 				ui.Reply(DialogResult.OK);
 				ui.Crypt("Decrypt", "notes.txt.qcm0");
 				Assert.False(File.Exists("notes.txt.qtmp"));
+				Assert.Equal(Text, File.ReadAllText("notes.txt"));
 				File.Delete("notes.txt");
 				ui.Password("secret");
 				ui.Reply(DialogResult.OK);
