@@ -854,7 +854,7 @@ This product is licensed to:";
 				}
 
 				//	Modify the filenames to use a quikCryption extension along with the keyfile
-				string destinationFile = txtSource.Text.Substring(i+1) + ".qkf" ;
+				string encryptionKeyfile = txtSource.Text.Substring(i+1) + ".qkf" ;
 				string encryptionFile = txtSource.Text.Substring(i+1) + ".qcm" + keyfileStatus; 
 
 				//	Create new RijndaelManaged object with default options
@@ -954,14 +954,14 @@ This product is licensed to:";
 				else if(keyfileStatus=="1")
 				{
 					//	iv
-					FileStream keyFile = new FileStream(destinationFile,FileMode.Create);
+					FileStream keyFile = new FileStream(encryptionKeyfile,FileMode.Create);
 					keyFile.Write(IV,0,IV.Length);
 					keyFile.Close();
 				}
 				else
 				{
 					//	key+iv
-					FileStream keyFile = new FileStream(destinationFile,FileMode.Create);
+					FileStream keyFile = new FileStream(encryptionKeyfile,FileMode.Create);
 					keyFile.Write(Key,0,Key.Length);
 					keyFile.Write(IV,0,IV.Length);
 					keyFile.Close();
