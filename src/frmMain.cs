@@ -1027,10 +1027,10 @@ This product is licensed to:";
 				}
 
 				//	Strip 5 characters off the filename i.e. remove .qcm0/.qcm1/.qcm2
-				string encryptionFile = txtSource.Text.Substring(0,txtSource.Text.Length - 5);
-				string decryptionKeyfile = encryptionFile + ".qkf";
-				string decryptionFile = encryptionFile + ".qtmp";
-				encryptionFile=encryptionFile.Substring(i+1);
+				string originalFile = txtSource.Text.Substring(0,txtSource.Text.Length - 5);
+				string decryptionKeyfile = originalFile + ".qkf";
+				string decryptionFile = originalFile + ".qtmp";
+				originalFile=originalFile.Substring(i+1);
 
 				//	Create new RijndaelManaged object with default options
 				RijndaelManaged rijndael = new RijndaelManaged();
@@ -1180,10 +1180,10 @@ This product is licensed to:";
 				rijndael.Clear();
 
 				//	Rename file to its original name
-				if(File.Exists(encryptionFile))
-					File.Delete(encryptionFile);
+				if(File.Exists(originalFile))
+					File.Delete(originalFile);
 
-				File.Move(decryptionFile, encryptionFile);
+				File.Move(decryptionFile, originalFile);
 
 				MessageBox.Show("File decryption complete.","quikCryption 1.0.4",MessageBoxButtons.OK,MessageBoxIcon.Information);
 				return(true);
