@@ -507,14 +507,14 @@ This product is licensed to:";
 		[STAThread]
 		static void Main(string[] args) 
 		{
-			frmMain mainMain = new quikCryption.frmMain();
+			frmMain mainForm = new quikCryption.frmMain();
 
 			//Check command-line arguments -- if a file is dragged and
 			//dropped on the app, this will be called with an argument for
 			//that file's path.
 			if(args.Length > 0)
-				mainMain.arg = args[0].ToString();
-			Application.Run(mainMain);
+				mainForm.arg = args[0].ToString();
+			Application.Run(mainForm);
 		}
 
 		///************************ UI CONTROL & INITIALIZATION FUNCTIONS ************************
