@@ -513,7 +513,7 @@ This product is licensed to:";
 			//dropped on the app, this will be called with an argument for
 			//that file's path.
 			if(args.Length > 0)
-				mainForm.arg = args[0].ToString();
+				mainForm.arg = args[0];
 			Application.Run(mainForm);
 		}
 
@@ -1109,7 +1109,7 @@ This product is licensed to:";
 					}
 					else
 					{
-						MessageBox.Show("The keyfile "+decryptionKeyfile.ToString()+" was not found!","quikCryption Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
+						MessageBox.Show("The keyfile "+decryptionKeyfile+" was not found!","quikCryption Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 						return(false);
 					}
 
@@ -1144,7 +1144,7 @@ This product is licensed to:";
 						//	If the keyfile doesn't exist
 					else
 					{
-						MessageBox.Show("The keyfile "+decryptionKeyfile.ToString()+" was not found!","quikCryption Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
+						MessageBox.Show("The keyfile "+decryptionKeyfile+" was not found!","quikCryption Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 						return(false);
 					}
 
